@@ -1,0 +1,7 @@
+namespace garraRio.FeePayment
+{
+    public interface Processor
+    {
+        void Process(IItem item);
+    }
+}
