@@ -27,7 +27,7 @@ namespace garraRio.FeePayment
             {
                 if (item.ErrorNumber == ErrorNumberType.Success)
                 {
-                    objProcessor = new ProcessorHTTPConnect();
+                    objProcessor = new PrePCheckContainer(new PrePBuildXML(new ProcessorHTTPConnect()));
                     objProcessor.Process(item);
 
                     if (item.ErrorNumber == ErrorNumberType.Success)
@@ -99,6 +99,7 @@ namespace garraRio.FeePayment
 
                                 ChargesFees objChargesFees;
                                 Int32 iDayNumber = 0;
+                                decimal iDemAmount = new decimal();
 
                                 foreach (GetContainerCharges objGetContainerCharges in objGetContainers.Charges)
                                 {
@@ -110,8 +111,6 @@ namespace garraRio.FeePayment
                                         Int32 iFeeNumber = 0;
                                         Int32 iDemFeeNumber = 0;
                                         ContainerFee[] arrayContainerFee = new ContainerFee[objGetContainerCharges.ChargeBreakdown.Length];
-
-                                        decimal iDemAmount = new decimal();
 
                                         ContainerFee objContainerFee = new ContainerFee();
 

@@ -105,7 +105,7 @@ namespace garraRio.FeePayment
                 {
                     Directory.CreateDirectory(logPath);
                 }
-                string sFileName = logPath + "\\FEE_" + item.AccountId.ToString() + "_" + item.TerminalID.ToString() + "_" + DateTime.Now.ToFileTime().ToString() + ".txt";
+                string sFileName = Path.Combine(logPath, "FEE_" + item.AccountId.ToString() + "_" + item.TerminalID.ToString() + "_" + DateTime.Now.ToFileTime().ToString() + ".txt");
                 StreamWriter sw = File.CreateText(sFileName);
 
                 sw.WriteLine(sRequest);					

@@ -1,6 +1,7 @@
 using garraRio.FeePayment;
 using Newtonsoft.Json;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -19,8 +20,12 @@ namespace garraRio.FeePayment
             oItem.ProtocolCd = "HTTP";
             oItem.ProtocolData = GetItemProtocolData();
             oItem.RequestString = "EMCU1373222";
+            oItem.ResponseData.AddData(new DataContainer(oItem.RequestString));
+            oItem.ConnectionString = ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
+            oItem.TerminalID = 1;
             ProcessorHTTP oProcessorHTTP = new ProcessorHTTP();
-            oProcessorHTTP.Process(oItem);
+            Console.WriteLine(oProcessorHTTP.Process(oItem));
+            Console.WriteLine(oItem.ToXML());
         }
 
         private static DataHTTPs GetItemProtocolData()
@@ -29,10 +34,10 @@ namespace garraRio.FeePayment
             DataHTTPs ds = new DataHTTPs();
 
             d.ProtocolCd = "HTTP";
-            string sURL = "http://203.0.113.19:7800/pa/XMLRequestSvr";
+            string sURL = ConfigurationManager.AppSettings["FeeServerURL"];
             d.ProtocolIdentifier = sURL;
             d.FileFolder = @"C:\FeePaymentXML\File\GetFee";
-            d.RequestXMLLoc = @"C:\FeePaymentXML\GetFeeRequest.xml";
+            d.RequestXMLLoc = Path.Combine(AppContext.BaseDirectory, ConfigurationManager.AppSettings["RequestXMLLoc"]);
             d.TerminalCode = "PA";
             ds.AddData(d);
             return ds;
