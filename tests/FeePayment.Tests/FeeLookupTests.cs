@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Xml;
@@ -40,6 +41,37 @@ namespace garraRio.FeePayment.Tests
             Assert.Contains("<Body><ContainerNumber>EMCU1373222</ContainerNumber></Body>", sLog);
             Assert.Contains("<GetChargesResponse><Header><SenderID>PA</SenderID>", sLog);
             Directory.Delete(sWorkDir, true);
+        }
+
+        [Fact]
+        public void Process_KeepsEachFee_OfDaysWithoutADemurrageLineOrWithTwo()
+        {
+            string sResMesg = new ProcessorHTTP().Process(NewLookupItem("CMAU5520177", "HLXU9031546"));
+
+            Assert.Equal("{\"ChargesFees\":[{\"ContainerNumber\":\"CMAU5520177\",\"ContainerFee\":["
+                + "{\"fee-code\":\"TMF\",\"fee-description\":\"Traffic Mitigation Fee\",\"fee-amount\":72.50,\"fee-status\":\"DUE\"},"
+                + "{\"fee-code\":\"OTF\",\"fee-description\":\"Chassis Flip\",\"fee-amount\":45.00,\"fee-status\":\"DUE\"},"
+                + "{\"fee-code\":\"4I2\",\"fee-description\":\"Day 3 Demurrage\",\"fee-amount\":80.00,\"fee-status\":\"DUE\"}]},"
+                + "{\"ContainerNumber\":\"HLXU9031546\",\"ContainerFee\":["
+                + "{\"fee-code\":\"4I\",\"fee-description\":\"Day 1 Demurrage\",\"fee-amount\":75.00,\"fee-status\":\"DUE\"},"
+                + "{\"fee-code\":\"EXM\",\"fee-description\":\"Customs Exam Fee\",\"fee-amount\":350.00,\"fee-status\":\"DUE\"}]}]}", sResMesg);
+        }
+
+        [Fact]
+        public void Process_WhenTheAnswerCannotBeRead_ReportsAnError()
+        {
+            ItemContainerFee oItem = NewLookupItem("OOLU7265810");
+
+            Assert.Equal("", new ProcessorHTTP().Process(oItem));
+            Assert.Equal(ErrorNumberType.Error, oItem.ErrorNumber);
+            Assert.Equal("Error when processing data.<br>", oItem.ErrorDescription);
+        }
+
+        private static ItemContainerFee NewLookupItem(params string[] arrContainerNumbers)
+        {
+            ItemContainerFee oItem = TestItems.NewItem(ConfigurationManager.AppSettings["FeeServerURL"], arrContainerNumbers);
+            oItem.ConnectionString = ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
+            return oItem;
         }
     }
 }

@@ -93,10 +93,9 @@ namespace garraRio.FeePayment
                         objChargesFeesInstance = new ChargesFeesInstance();
                         if (objGetContainers.Charges != null)
                         {
+                            lstChargesFees = new List<ChargesFees>();
                             if (objGetContainers.Charges.Length > 0)
                             {
-                                lstChargesFees = new List<ChargesFees>();
-
                                 ChargesFees objChargesFees;
                                 Int32 iDayNumber = 0;
                                 decimal iDemAmount = new decimal();
@@ -109,7 +108,7 @@ namespace garraRio.FeePayment
                                     if (objGetContainerCharges.ChargeBreakdown.Length > 0)
                                     {
                                         Int32 iFeeNumber = 0;
-                                        Int32 iDemFeeNumber = 0;
+                                        Int32 iDemFeeNumber = -1;
                                         ContainerFee[] arrayContainerFee = new ContainerFee[objGetContainerCharges.ChargeBreakdown.Length];
 
                                         ContainerFee objContainerFee = new ContainerFee();
@@ -122,7 +121,7 @@ namespace garraRio.FeePayment
                                             {
                                                 if (objGetContainerChargesBreakdown.ChargeType.ToUpper().Contains("DEMURRAGE"))
                                                 {
-                                                    if (iDemFeeNumber == 0)
+                                                    if (iDemFeeNumber == -1)
                                                     {
                                                         iDemFeeNumber = iFeeNumber;
                                                         arrayContainerFee[iDemFeeNumber] = new ContainerFee();
@@ -167,13 +166,13 @@ namespace garraRio.FeePayment
                                             }
                                             iFeeNumber++;
                                         }
-                                        if (iDayNumber == 0)
+                                        if (iDayNumber == 0 && iDemFeeNumber >= 0)
                                         {
                                             arrayContainerFee[iDemFeeNumber] = objContainerFee;
-                                            arrayContainerFee = arrayContainerFee.ToList().Where<ContainerFee>(c => c != null).ToArray();
                                         }
                                         if (iDayNumber > 0)
                                             Array.Resize<ContainerFee>(ref arrayContainerFee, 1);
+                                        arrayContainerFee = arrayContainerFee.ToList().Where<ContainerFee>(c => c != null).ToArray();
                                         objChargesFees.ContainerFee = arrayContainerFee;
                                         lstChargesFees.Add(objChargesFees);
                                     }
@@ -190,9 +189,12 @@ namespace garraRio.FeePayment
 
                 return sResponse;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                item.ErrorNumber = ErrorNumberType.Error;
 
+                item.ErrorDescription = item.ErrorDescription + "Error when processing data.<br>";
+                item.ErrorDescriptionInternal = item.ErrorDescriptionInternal + e.ToString();
             }
             return sResponse;
         }
