@@ -46,7 +46,7 @@ namespace garraRio.FeePayment.Tests
         [Fact]
         public void Process_KeepsEachFee_OfDaysWithoutADemurrageLineOrWithTwo()
         {
-            string sResMesg = new ProcessorHTTP().Process(NewLookupItem("CMAU5520177", "HLXU9031546"));
+            string sResMesg = new ProcessorHTTP().Process(TestItems.NewCheckedItem(ConfigurationManager.AppSettings["FeeServerURL"], "CMAU5520177", "HLXU9031546"));
 
             Assert.Equal("{\"ChargesFees\":[{\"ContainerNumber\":\"CMAU5520177\",\"ContainerFee\":["
                 + "{\"fee-code\":\"TMF\",\"fee-description\":\"Traffic Mitigation Fee\",\"fee-amount\":72.50,\"fee-status\":\"DUE\"},"
@@ -60,18 +60,11 @@ namespace garraRio.FeePayment.Tests
         [Fact]
         public void Process_WhenTheAnswerCannotBeRead_ReportsAnError()
         {
-            ItemContainerFee oItem = NewLookupItem("OOLU7265810");
+            ItemContainerFee oItem = TestItems.NewCheckedItem(ConfigurationManager.AppSettings["FeeServerURL"], "OOLU7265810");
 
             Assert.Equal("", new ProcessorHTTP().Process(oItem));
             Assert.Equal(ErrorNumberType.Error, oItem.ErrorNumber);
             Assert.Equal("Error when processing data.<br>", oItem.ErrorDescription);
-        }
-
-        private static ItemContainerFee NewLookupItem(params string[] arrContainerNumbers)
-        {
-            ItemContainerFee oItem = TestItems.NewItem(ConfigurationManager.AppSettings["FeeServerURL"], arrContainerNumbers);
-            oItem.ConnectionString = ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
-            return oItem;
         }
     }
 }

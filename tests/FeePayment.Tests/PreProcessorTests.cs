@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Linq;
 using System.Xml;
 using Xunit;
@@ -47,7 +46,7 @@ namespace garraRio.FeePayment.Tests
         [Fact]
         public void CheckContainer_MarksTheContainerOfAListedSCAC_AndPassesTheOther()
         {
-            ItemContainerFee oItem = NewCheckedItem("ZIMU1234567", "EMCU1373222");
+            ItemContainerFee oItem = TestItems.NewCheckedItem("", "ZIMU1234567", "EMCU1373222");
             TestItems.NextProcessor objNext = new TestItems.NextProcessor();
 
             new PrePCheckContainer(objNext).Process(oItem);
@@ -65,20 +64,13 @@ namespace garraRio.FeePayment.Tests
         [Fact]
         public void CheckContainer_WithNoContainerPassing_AsksToSeeTheDetails()
         {
-            ItemContainerFee oItem = NewCheckedItem("ZIMU1234567");
+            ItemContainerFee oItem = TestItems.NewCheckedItem("", "ZIMU1234567");
 
             new PrePCheckContainer(new TestItems.NextProcessor()).Process(oItem);
 
             Assert.Equal(ErrorNumberType.ErrorDetailDisplay, oItem.ErrorNumber);
             Assert.Equal("No valid containers listed.  Please see details below.", oItem.ErrorDescription);
             Assert.Equal(1, ((DataContainers)oItem.ResponseData)[0].ContainerErrorInfos.Count);
-        }
-
-        private static ItemContainerFee NewCheckedItem(params string[] arrContainerNumbers)
-        {
-            ItemContainerFee oItem = TestItems.NewItem("", arrContainerNumbers);
-            oItem.ConnectionString = ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
-            return oItem;
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 
 namespace garraRio.FeePayment.Tests
@@ -24,6 +25,16 @@ namespace garraRio.FeePayment.Tests
             {
                 oItem.ResponseData.AddData(new DataContainer(sContainerNumber));
             }
+            return oItem;
+        }
+
+        /// <summary>
+        /// An item that also has the CA connection string, for the processors that check its containers there.
+        /// </summary>
+        public static ItemContainerFee NewCheckedItem(string sURL, params string[] arrContainerNumbers)
+        {
+            ItemContainerFee oItem = NewItem(sURL, arrContainerNumbers);
+            oItem.ConnectionString = ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
             return oItem;
         }
 
