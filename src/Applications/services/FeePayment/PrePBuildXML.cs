@@ -30,7 +30,7 @@ namespace garraRio.FeePayment
 
             try
             {
-                objProtocolData = (DataHTTP) ((DataHTTPs)item.ProtocolData)[0];
+                objProtocolData = ((DataHTTPs)item.ProtocolData)[0];
 
                 objXMLDoc.Load(objProtocolData.RequestXMLLoc);  // load XML request standard format.
                 objXMLDoc.SelectSingleNode("descendant::RecipientID").InnerText = objProtocolData.TerminalCode;

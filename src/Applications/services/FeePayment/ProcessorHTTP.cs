@@ -82,9 +82,8 @@ namespace garraRio.FeePayment
 
                 if (_GetChargesResponse != null && _GetChargesResponse.ChargesBody != null && _GetChargesResponse.ChargesBody.Container.Length > 0)
                 {
-                    DataSet dsContainerFeeMaster = new DataSet();
+                    DataSet dsContainerFeeMaster = GetFeeCodeMaster();
                     DataTable dtContainerFeeMaster = null;
-                    dsContainerFeeMaster = GetFeeCodeMaster();
                     if (dsContainerFeeMaster != null && dsContainerFeeMaster.Tables.Count > 0)
                         dtContainerFeeMaster = dsContainerFeeMaster.Tables["FeeCodeMaster"];
 
@@ -127,7 +126,7 @@ namespace garraRio.FeePayment
                                                         arrayContainerFee[iDemFeeNumber] = new ContainerFee();
                                                     }
 
-                                                    iDemAmount = iDemAmount + Convert.ToDecimal(objGetContainerChargesBreakdown.AmountDue);
+                                                    iDemAmount = iDemAmount + objGetContainerChargesBreakdown.AmountDue;
                                                     objContainerFee.FeeAmount = iDemAmount;
                                                     objContainerFee.FeeDescription = "Day " + (iDayNumber + 1).ToString() + " Demurrage";
                                                     objContainerFee.FeeCode = "4I";
@@ -158,7 +157,7 @@ namespace garraRio.FeePayment
                                                 if (objGetContainerChargesBreakdown.ChargeType.ToUpper().Contains("DEMURRAGE"))
                                                 {
                                                     arrayContainerFee[0] = new ContainerFee();
-                                                    iDemAmount = iDemAmount + Convert.ToDecimal(objGetContainerChargesBreakdown.AmountDue);
+                                                    iDemAmount = iDemAmount + objGetContainerChargesBreakdown.AmountDue;
                                                     arrayContainerFee[0].FeeAmount = iDemAmount;
                                                     arrayContainerFee[0].FeeDescription = "Day " + (iDayNumber + 1).ToString() + " Demurrage";
                                                     arrayContainerFee[0].FeeCode = "4I" + iDayNumber.ToString();
@@ -172,7 +171,7 @@ namespace garraRio.FeePayment
                                         }
                                         if (iDayNumber > 0)
                                             Array.Resize<ContainerFee>(ref arrayContainerFee, 1);
-                                        arrayContainerFee = arrayContainerFee.ToList().Where<ContainerFee>(c => c != null).ToArray();
+                                        arrayContainerFee = arrayContainerFee.Where(c => c != null).ToArray();
                                         objChargesFees.ContainerFee = arrayContainerFee;
                                         lstChargesFees.Add(objChargesFees);
                                     }
@@ -246,12 +245,8 @@ namespace garraRio.FeePayment
 
         private DataSet GetFeeCodeMaster()
         {
-            string sCAConnKey = System.Configuration.ConfigurationManager.ConnectionStrings["CA"].ConnectionString;
             var sqlCnn = DbHelper.ResolveConnection("CA");
-            DataSet dsQuery = new DataSet();
-            DataSet ds = null;
-            ds = SQLHelper.ExecuteDataset(sqlCnn, CommandType.StoredProcedure, "TSP_GetFeeCodeMaster", new string[] { "FeeCodeMaster" });
-            return ds;
+            return SQLHelper.ExecuteDataset(sqlCnn, CommandType.StoredProcedure, "TSP_GetFeeCodeMaster", new string[] { "FeeCodeMaster" });
         }
         #endregion
 

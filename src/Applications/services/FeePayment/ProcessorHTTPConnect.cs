@@ -38,7 +38,7 @@ namespace garraRio.FeePayment
 
             try
             {
-                objProtocolData = (DataHTTP) ((DataHTTPs)item.ProtocolData)[0];
+                objProtocolData = ((DataHTTPs)item.ProtocolData)[0];
 
                 sIdentifier = objProtocolData.ProtocolIdentifier;
                 if(sIdentifier == null || sIdentifier.Trim().Length <= 0)
@@ -100,7 +100,7 @@ namespace garraRio.FeePayment
             }
             finally
             {
-                string logPath = ConfigurationManager.AppSettings["ServiceLogPath"].ToString();
+                string logPath = ConfigurationManager.AppSettings["ServiceLogPath"];
                 if (!Directory.Exists(logPath))
                 {
                     Directory.CreateDirectory(logPath);
