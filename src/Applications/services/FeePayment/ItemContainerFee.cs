@@ -959,7 +959,7 @@ namespace garraRio.FeePayment
 	public class DataContainerFeeDate
 	{
         #region "Private Vars"
-        private DateTime sPaidUntilDate = System.DateTime.Today;
+        private DateTime datePaidUntil = System.DateTime.Today;
         private double dAmountPaid;
         private int iDataContainerFeeDateID;
         #endregion
@@ -970,8 +970,8 @@ namespace garraRio.FeePayment
         /// </summary>
         public DateTime PaidUntilDate
         {
-            get{return sPaidUntilDate;}
-            set{sPaidUntilDate=value;}
+            get{return datePaidUntil;}
+            set{datePaidUntil=value;}
         }
 
         /// <summary>
@@ -999,7 +999,7 @@ namespace garraRio.FeePayment
         /// </summary>
         public DataContainerFeeDate()
         {
-            sPaidUntilDate = System.DateTime.Today;
+            datePaidUntil = System.DateTime.Today;
             dAmountPaid = 0;
             iDataContainerFeeDateID = 0;
         }

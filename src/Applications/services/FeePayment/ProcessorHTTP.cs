@@ -68,11 +68,11 @@ namespace garraRio.FeePayment
                 XmlReader xmlReader = XmlReader.Create(GenerateStreamFromString(strResponseXML));
                 XmlSerializer serializer = new XmlSerializer(typeof(GetChargesResponse));
 
-                GetChargesResponse _GetChargesResponse = null;
+                GetChargesResponse objGetChargesResponse = null;
 
                 if (serializer.CanDeserialize(xmlReader))
                 {
-                    _GetChargesResponse = (GetChargesResponse)serializer.Deserialize(xmlReader);
+                    objGetChargesResponse = (GetChargesResponse)serializer.Deserialize(xmlReader);
                 }
 
                 List<ChargesFeesInstance> lstChargesFeesInstance = new List<ChargesFeesInstance>();
@@ -80,14 +80,14 @@ namespace garraRio.FeePayment
 
                 List<ChargesFees> lstChargesFees = new List<ChargesFees>();
 
-                if (_GetChargesResponse != null && _GetChargesResponse.ChargesBody != null && _GetChargesResponse.ChargesBody.Container.Length > 0)
+                if (objGetChargesResponse != null && objGetChargesResponse.ChargesBody != null && objGetChargesResponse.ChargesBody.Container.Length > 0)
                 {
                     DataSet dsContainerFeeMaster = GetFeeCodeMaster();
                     DataTable dtContainerFeeMaster = null;
                     if (dsContainerFeeMaster != null && dsContainerFeeMaster.Tables.Count > 0)
                         dtContainerFeeMaster = dsContainerFeeMaster.Tables["FeeCodeMaster"];
 
-                    foreach (GetContainers objGetContainers in _GetChargesResponse.ChargesBody.Container)
+                    foreach (GetContainers objGetContainers in objGetChargesResponse.ChargesBody.Container)
                     {
                         objChargesFeesInstance = new ChargesFeesInstance();
                         if (objGetContainers.Charges != null)
@@ -97,7 +97,7 @@ namespace garraRio.FeePayment
                             {
                                 ChargesFees objChargesFees;
                                 Int32 iDayNumber = 0;
-                                decimal iDemAmount = new decimal();
+                                decimal dDemAmount = 0;
 
                                 foreach (GetContainerCharges objGetContainerCharges in objGetContainers.Charges)
                                 {
@@ -126,8 +126,8 @@ namespace garraRio.FeePayment
                                                         arrayContainerFee[iDemFeeNumber] = new ContainerFee();
                                                     }
 
-                                                    iDemAmount = iDemAmount + objGetContainerChargesBreakdown.AmountDue;
-                                                    objContainerFee.FeeAmount = iDemAmount;
+                                                    dDemAmount = dDemAmount + objGetContainerChargesBreakdown.AmountDue;
+                                                    objContainerFee.FeeAmount = dDemAmount;
                                                     objContainerFee.FeeDescription = "Day " + (iDayNumber + 1).ToString() + " Demurrage";
                                                     objContainerFee.FeeCode = "4I";
                                                 }
@@ -157,8 +157,8 @@ namespace garraRio.FeePayment
                                                 if (objGetContainerChargesBreakdown.ChargeType.ToUpper().Contains("DEMURRAGE"))
                                                 {
                                                     arrayContainerFee[0] = new ContainerFee();
-                                                    iDemAmount = iDemAmount + objGetContainerChargesBreakdown.AmountDue;
-                                                    arrayContainerFee[0].FeeAmount = iDemAmount;
+                                                    dDemAmount = dDemAmount + objGetContainerChargesBreakdown.AmountDue;
+                                                    arrayContainerFee[0].FeeAmount = dDemAmount;
                                                     arrayContainerFee[0].FeeDescription = "Day " + (iDayNumber + 1).ToString() + " Demurrage";
                                                     arrayContainerFee[0].FeeCode = "4I" + iDayNumber.ToString();
                                                 }
